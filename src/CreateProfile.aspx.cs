@@ -34,21 +34,6 @@ public partial class CreateProfile : BasePage
 
     private string strSegmentId = "SegId";
     protected string strCSS = string.Empty;
-    protected DefaultProfile Profile
-    {
-        get
-        {
-            return (DefaultProfile)Context.Profile;
-        }
-    }
-
-    protected ASP.global_asax ApplicationInstance
-    {
-        get
-        {
-            return (ASP.global_asax)Context.ApplicationInstance;
-        }
-    }
     private bool IsMobileRequest = false, IsTabletRequest = false;
     private DataTable dtProfile;
 
@@ -143,6 +128,7 @@ public partial class CreateProfile : BasePage
                         hlkAddCurr.Visible = false;
                         hlkAddFAO.Visible = false;
                         hlkAddEQ.Visible = false;
+                        hlkAddDebt.Visible = false;
 
                         return;
                     }
@@ -184,6 +170,7 @@ public partial class CreateProfile : BasePage
                 hlkAddCurr.Visible = false;
                 hlkAddFAO.Visible = false;
                 hlkAddEQ.Visible = false;
+                hlkAddDebt.Visible = false;
                 lblRemoveMsg.Visible = false;
             }
 
