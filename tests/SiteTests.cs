@@ -107,8 +107,8 @@ public class SiteTests
     [Fact]
     public void MobileNewProfileTakesTheKeptName()
     {
-        string page = SignIn(true);
-        page = Get("CreateProfile.aspx?Mode=N");
+        SignIn(true);
+        string page = Get("CreateProfile.aspx?Mode=N");
         Assert.DoesNotContain("profGrid", page);
         Assert.Contains("Enter a profile name.", Post("CreateProfile.aspx?Mode=N", page, "ProfileUC$txtProfileName", "", "ProfileUC$btnSaveProfile", "OK"));
         Post("CreateProfile.aspx?Mode=N", page, "ProfileUC$txtProfileName", "Mobile", "ProfileUC$btnSaveProfile", "OK");
