@@ -92,8 +92,7 @@ public partial class ProfileUC : UserControl
 
     public string SaveProfile(Collection<Scrip> scripList)
     {
-        Profile prof = new Profile(objUser.UserInfo.OCProfileDBConString, ViewState["ProfileId"].ToString(), txtProfileName.Text.Trim(), objUser.UserCode);
-        prof.ScripList = scripList;
+        Profile prof = new Profile { ProfileId = Convert.ToInt32(ViewState["ProfileId"]), ProfileName = txtProfileName.Text.Trim(), UserCode = objUser.UserCode, ScripList = scripList };
         return prof.Save(objUser.UserInfo.OCProfileDBConString) == 0 ? "0" : "PR1";
     }
 
