@@ -8,6 +8,7 @@ using System.Data;
 using System.Collections.ObjectModel;
 using System.Web.Profile;
 using System.Web;
+using System.Threading;
 using FT;
 using FT.GenericBL;
 using FT.TradingBL;
@@ -227,7 +228,7 @@ public partial class CreateProfile : BasePage
             }
 
         }
-        catch (Exception ex)
+        catch (Exception ex) when (!(ex is ThreadAbortException))
         {
             ErrorLog.WriteLog("CreateProfile.aspx", "PageLoad", GenericConfigManager.EXCEPTION_STACKTRACE_STATUS, ex);
         }
@@ -303,7 +304,7 @@ public partial class CreateProfile : BasePage
                 }
             }
         }
-        catch (Exception ex)
+        catch (Exception ex) when (!(ex is ThreadAbortException))
         {
             ErrorLog.WriteLog("CreateProfile.aspx", "AddScrip", GenericConfigManager.EXCEPTION_STACKTRACE_STATUS, ex);
         }
@@ -420,7 +421,7 @@ public partial class CreateProfile : BasePage
 
             }
         }
-        catch (Exception ex)
+        catch (Exception ex) when (!(ex is ThreadAbortException))
         {
             ErrorLog.WriteLog("Profile.aspx", "SaveClick", GenericConfigManager.EXCEPTION_STACKTRACE_STATUS, ex);
         }
@@ -432,7 +433,7 @@ public partial class CreateProfile : BasePage
         {
             Server.Transfer("~/Trading/ProfileMain.aspx", true);
         }
-        catch (Exception ex)
+        catch (Exception ex) when (!(ex is ThreadAbortException))
         {
             ErrorLog.WriteLog("CreateProfile.aspx", "BackClick", GenericConfigManager.EXCEPTION_STACKTRACE_STATUS, ex);
         }

@@ -26,6 +26,12 @@ public class SiteTests
         return response.Content.ReadAsStringAsync().Result;
     }
 
+    static string Log()
+    {
+        string path = Path.Combine(AppContext.BaseDirectory, "../../../../src/App_Data/Error.log");
+        return File.Exists(path) ? File.ReadAllText(path) : "";
+    }
+
     string Edit(string profileId) => Post("CreateProfile.aspx", SignIn(), "ddlProfile", profileId, "btnEdit", "Edit");
 
     [Fact]
@@ -46,6 +52,7 @@ public class SiteTests
         page = Post("CreateProfile.aspx", page, "btnSave", "Save");
         string id = Regex.Match(page, "value=\"(\\d+)\">Tech<").Groups[1].Value;
         Assert.Contains("<td>NIFTY</td>", Post("CreateProfile.aspx", page, "ddlProfile", id, "btnEdit", "Edit"));
+        Assert.DoesNotContain("ThreadAbortException", Log());
     }
 
     [Fact]
@@ -69,8 +76,7 @@ public class SiteTests
     {
         SignIn(true);
         Get("CreateProfile.aspx?Type=ADD&tkn=x&sId=1&PId=101&PName=Banks");
-        string log = File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "../../../../src/App_Data/Error.log"));
-        Assert.Matches("AddScrip: System.FormatException.*\n  at ", log);
+        Assert.Matches("AddScrip: System.FormatException.*\n  at ", Log());
     }
 
     [Fact]
