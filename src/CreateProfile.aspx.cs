@@ -316,7 +316,7 @@ public partial class CreateProfile : BasePage
         {
             string lk = "ProfileId=" + ProfileId + "|";
 
-            lk = lk + "ProfileName=" + ProfileName;
+            lk = lk + "ProfileName=" + Server.UrlEncode(ProfileName);
 
             hlkAddEQ.NavigateUrl = "~/LBS/LookupM.aspx?ReqPageId=Profile&ReqMktSeg=1&Desc=" + lk;
             hlkAddFAO.NavigateUrl = "~/LBS/LookupM.aspx?ReqPageId=Profile&ReqMktSeg=2&Desc=" + lk;

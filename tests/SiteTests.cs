@@ -88,6 +88,7 @@ public class SiteTests
         Assert.Contains("ReqMktSeg=6&amp;Desc=ProfileId=102|ProfileName=Metals", page);
         Assert.Contains("Type=Delete&amp;tkn=4&amp;sId=4&amp;PId=102&amp;PName=Metals", page);
         Assert.DoesNotContain("id=\"btnSave\"", page);
+        Assert.Contains("Desc=ProfileId=102|ProfileName=R%26D", Get("CreateProfile.aspx?PId=102&PName=R%26D"));
         page = Get("CreateProfile.aspx?PId=100&PName=Default");
         Assert.Contains("The default profile cannot be changed.", page);
         Assert.DoesNotContain("LookupM", page);
