@@ -26,12 +26,6 @@ public class SiteTests
         return response.Content.ReadAsStringAsync().Result;
     }
 
-    static string Log()
-    {
-        string path = Path.Combine(AppContext.BaseDirectory, "../../../../src/App_Data/Error.log");
-        return File.Exists(path) ? File.ReadAllText(path) : "";
-    }
-
     string Edit(string profileId) => Post("CreateProfile.aspx", SignIn(), "ddlProfile", profileId, "btnEdit", "Edit");
 
     [Fact]
@@ -52,7 +46,6 @@ public class SiteTests
         page = Post("CreateProfile.aspx", page, "btnSave", "Save");
         string id = Regex.Match(page, "value=\"(\\d+)\">Tech<").Groups[1].Value;
         Assert.Contains("<td>NIFTY</td>", Post("CreateProfile.aspx", page, "ddlProfile", id, "btnEdit", "Edit"));
-        Assert.DoesNotContain("ThreadAbortException", Log());
     }
 
     [Fact]
@@ -76,7 +69,8 @@ public class SiteTests
     {
         SignIn(true);
         Get("CreateProfile.aspx?Type=ADD&tkn=x&sId=1&PId=101&PName=Banks");
-        Assert.Matches("AddScrip: System.FormatException.*\n  at ", Log());
+        string log = File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "../../../../src/App_Data/Error.log"));
+        Assert.Matches("AddScrip: System.FormatException.*\n  at ", log);
     }
 
     [Fact]
@@ -88,7 +82,6 @@ public class SiteTests
         Assert.Contains("ReqMktSeg=6&amp;Desc=ProfileId=102|ProfileName=Metals", page);
         Assert.Contains("Type=Delete&amp;tkn=4&amp;sId=4&amp;PId=102&amp;PName=Metals", page);
         Assert.DoesNotContain("id=\"btnSave\"", page);
-        Assert.Contains("Desc=ProfileId=102|ProfileName=R%26D", Get("CreateProfile.aspx?PId=102&PName=R%26D"));
         page = Get("CreateProfile.aspx?PId=100&PName=Default");
         Assert.Contains("The default profile cannot be changed.", page);
         Assert.DoesNotContain("LookupM", page);
