@@ -150,7 +150,6 @@ public partial class CreateProfile : BasePage
 
                         if (ProfileName.ToString() == "")
                         {
-                            Profile pr = new Profile();
                             strProfName = this.Session["ProfileName"].ToString();
                         }
 
@@ -368,7 +367,6 @@ public partial class CreateProfile : BasePage
                 scrip.TokenNo = Convert.ToInt32(dtProfile.Rows[i][scripTokenNo.ToString()]);
                 scrip.ExchangeName = dtProfile.Rows[i][exchColMargin.ToString()].ToString();
 
-                dtProfile.Rows[i][strSegmentId].ToString();
                 scrip.MarketSegmentId = Convert.ToInt32(dtProfile.Rows[i][strSegmentId].ToString());
                 scrip.MapMarketSegmentId = Convert.ToInt32(CommonMethods.ConvertToMappedSegmentId(dtProfile.Rows[i][strSegmentId].ToString()));
                 scrip.InstrumentName = dtProfile.Rows[i][colInstrName.ToString()].ToString();
