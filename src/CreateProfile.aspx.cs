@@ -108,12 +108,12 @@ public partial class CreateProfile : BasePage
 
                     if (Request.QueryString["PName"] != null)
                     {
-                        ProfileName = Request.QueryString["PName"].ToString();
+                        ProfileName = Request.QueryString["PName"];
                     }
 
                     if (Request.QueryString["PId"] != null)
                     {
-                        ProfileId = Request.QueryString["PId"].ToString();
+                        ProfileId = Request.QueryString["PId"];
                     }
 
                     if (Request.QueryString["Mode"] == "N")
@@ -148,12 +148,12 @@ public partial class CreateProfile : BasePage
                         strTokenId = Request.QueryString["tkn"].ToString();
                         strSegId = Request.QueryString["sId"].ToString();
 
-                        if (ProfileName.ToString() == "")
+                        if (ProfileName == "")
                         {
                             strProfName = this.Session["ProfileName"].ToString();
                         }
 
-                        if (strProfileId.ToString() == "" || strProfileId == null)
+                        if (strProfileId == "" || strProfileId == null)
                         {
                             strProfileId = "-1";
                         }
