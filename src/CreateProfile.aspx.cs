@@ -16,7 +16,7 @@ using FT.TradingBL;
 public partial class CreateProfile : BasePage
 {
     private const int scripTokenNo = 7;
-    private const int exchColMargin = 1;
+    private const int colExchange = 1;
     private const int colInstrName = 43;
     private const int colSymbol = 31;
     private const int colSeries = 32;
@@ -24,7 +24,7 @@ public partial class CreateProfile : BasePage
     private const int colStrikePrice = 34;
     private const int colOptType = 35;
     private const int markLotCol = 47;
-    private const int tickColPreCloPrice = 48;
+    private const int colPriceTick = 48;
     private const int colDecLocator = 399;
 
     private string strProfName = string.Empty;
@@ -365,7 +365,7 @@ public partial class CreateProfile : BasePage
                 scrip = new Scrip();
 
                 scrip.TokenNo = Convert.ToInt32(dtProfile.Rows[i][scripTokenNo.ToString()]);
-                scrip.ExchangeName = dtProfile.Rows[i][exchColMargin.ToString()].ToString();
+                scrip.ExchangeName = dtProfile.Rows[i][colExchange.ToString()].ToString();
 
                 scrip.MarketSegmentId = Convert.ToInt32(dtProfile.Rows[i][strSegmentId].ToString());
                 scrip.MapMarketSegmentId = Convert.ToInt32(CommonMethods.ConvertToMappedSegmentId(dtProfile.Rows[i][strSegmentId].ToString()));
@@ -376,7 +376,7 @@ public partial class CreateProfile : BasePage
                 scrip.StrikePrice = dtProfile.Rows[i][colStrikePrice.ToString()].ToString();
                 scrip.OptionType = dtProfile.Rows[i][colOptType.ToString()].ToString();
                 scrip.MarketLot = dtProfile.Rows[i][markLotCol.ToString()].ToString();
-                scrip.PriceTick = dtProfile.Rows[i][tickColPreCloPrice.ToString()].ToString();
+                scrip.PriceTick = dtProfile.Rows[i][colPriceTick.ToString()].ToString();
                 scrip.DecimalLocator = dtProfile.Rows[i][colDecLocator.ToString()].ToString();
                 scrip.SecurityDesc = CommonMethods.FormatScripDesc(scrip);
                 scrip.ExchangeName = CommonMethods.GetExchangeName(scrip.MarketSegmentId);
