@@ -276,11 +276,11 @@ public partial class CreateProfile : BasePage
 
                 li.Add(scrip);
                 prof.ScripList = li;
-                if (this.Session["Profilename"] != null)
+                if (this.Session["ProfileName"] != null)
                 {
                     for (int j = 0; j < SessionManager.GetLoggedinUser.ProfileList.Rows.Count; j++)
                     {
-                        if (SessionManager.GetLoggedinUser.ProfileList.Rows[j]["ProfileName"].ToString() == this.Session["Profilename"].ToString())
+                        if (SessionManager.GetLoggedinUser.ProfileList.Rows[j]["ProfileName"].ToString() == this.Session["ProfileName"].ToString())
                         {
                             lblRemoveMsg.Text = "Profile Name already exisits";
                             return;
